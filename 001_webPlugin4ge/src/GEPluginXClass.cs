@@ -117,5 +117,23 @@ namespace webPlugin4ge
 		[DispId(227)]
 		[return: MarshalAs(UnmanagedType.Struct)]
 		public virtual extern object getParamValue([In] [MarshalAs(UnmanagedType.BStr)] string Param);
+
+		public virtual extern event IGEPluginXEvents_OnActivateEventHandler OnActivate;
+
+		public virtual extern event IGEPluginXEvents_OnClickEventHandler OnClick;
+
+		public virtual extern event IGEPluginXEvents_OnCreateEventHandler OnCreate;
+
+		public virtual extern event IGEPluginXEvents_OnDblClickEventHandler OnDblClick;
+
+		public virtual extern event IGEPluginXEvents_OnDestroyEventHandler OnDestroy;
+
+		public virtual extern event IGEPluginXEvents_OnDeactivateEventHandler OnDeactivate;
+
+		public virtual extern event IGEPluginXEvents_OnKeyPressEventHandler OnKeyPress;
+
+		public virtual extern event IGEPluginXEvents_OnPaintEventHandler OnPaint;
+
+		public virtual extern event IGEPluginXEvents_OnInitEventHandler OnInit;
 	}
 }

@@ -198,6 +198,44 @@ namespace webPlugin4ge
     }
 
     /// <summary>
+    /// Coclass interface: declaring a variable of this type and calling new on it creates
+    /// GEPluginXClass.
+    /// </summary>
+    [ComImport]
+    [Guid("490B2B7F-A6DA-4D3B-A123-EBAD688A67E5")]
+    [CoClass(typeof(GEPluginXClass))]
+    public interface GEPluginX : IGEPluginX, IGEPluginXEvents_Event
+    {
+    }
+
+    /// <summary>
+    /// Managed view of the IGEPluginXEvents source interface: one event per method, typed by the
+    /// delegate below that mirrors it.
+    /// </summary>
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ComVisible(false)]
+    public interface IGEPluginXEvents_Event
+    {
+        event IGEPluginXEvents_OnActivateEventHandler OnActivate;
+
+        event IGEPluginXEvents_OnClickEventHandler OnClick;
+
+        event IGEPluginXEvents_OnCreateEventHandler OnCreate;
+
+        event IGEPluginXEvents_OnDblClickEventHandler OnDblClick;
+
+        event IGEPluginXEvents_OnDestroyEventHandler OnDestroy;
+
+        event IGEPluginXEvents_OnDeactivateEventHandler OnDeactivate;
+
+        event IGEPluginXEvents_OnKeyPressEventHandler OnKeyPress;
+
+        event IGEPluginXEvents_OnPaintEventHandler OnPaint;
+
+        event IGEPluginXEvents_OnInitEventHandler OnInit;
+    }
+
+    /// <summary>
     /// The delegates are hidden from COM because only managed handlers subscribe to the events;
     /// each one mirrors the signature of the matching IGEPluginXEvents method.
     /// </summary>

@@ -443,21 +443,21 @@ namespace google_earth_test1
         /// </summary>     
         private double getAngleTrig(double X, double Y)
         {
-            // Converts a vector to degrees with GRAD_PI, the number of degrees per radian. Off the
-            // axes the result is the usual 0..360 angle.
+            // Converts a vector to degrees with GRAD_PI, the number of degrees per radian. The
+            // result is the usual 0..360 angle.
             if (X == 0)
             {
                 if (Y >= 0)
-                    return 270;
-                else
                     return 90;
+                else
+                    return 270;
             }
             else if (Y == 0)
             {
                 if (X >= 0)
-                    return 180;
-                else
                     return 0;
+                else
+                    return 180;
             }
             else
             {
