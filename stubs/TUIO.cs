@@ -33,7 +33,7 @@ namespace TUIO
     {
         protected float xpos, ypos;
 
-        public TuioPoint(float x, float y)
+        internal TuioPoint(float x, float y)
         {
             xpos = x;
             ypos = y;
@@ -55,7 +55,7 @@ namespace TUIO
         private readonly long sessionId;
         private readonly List<TuioPoint> path = new List<TuioPoint>();
 
-        public TuioCursor(long sessionId, float x, float y) : base(x, y)
+        internal TuioCursor(long sessionId, float x, float y) : base(x, y)
         {
             this.sessionId = sessionId;
             path.Add(new TuioPoint(x, y));

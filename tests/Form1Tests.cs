@@ -49,7 +49,7 @@ public class Form1Tests : IDisposable
     {
         for (DateTime end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(10))
         {
-            CameraInfoGE c = viewer == null ? new CameraInfoGE() : viewer.GetCamera(0);
+            CameraInfoGE c = Camera;
             Assert.True(DateTime.Now < end, $"timed out; camera range {c.Range}, azimuth {c.Azimuth}, tilt {c.Tilt}");
             Application.DoEvents();
         }
