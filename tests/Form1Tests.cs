@@ -57,6 +57,8 @@ public class Form1Tests : IDisposable
 
     private CameraInfoGE Camera => viewer.GetCamera(0);
 
+    private T Field<T>(string name) => (T)typeof(Form1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
     private Button Button(string text) => form.Controls.OfType<Button>().Single(b => b.Text == text);
 
     private string Text(string name) => form.Controls[name].Text;
@@ -185,12 +187,22 @@ public class Form1Tests : IDisposable
     [Fact]
     public void ExitButtonReleasesTuioClosesAndEndsCameraThread()
     {
+        // Before timer1 has made the TUIO client.
+        form = new Form1();
+        Button("退出").PerformClick();
+        Assert.True(form.IsDisposed);
         Start();
-        var cameraThread = (Thread)typeof(Form1).GetField("newThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        var cameraThread = Field<Thread>("newThread");
         Button("退出").PerformClick();
         Assert.True(form.IsDisposed);
         Assert.True(cameraThread.Join(5000));
         new UdpClient(3333).Close();
+        // Closed another way, as Alt+F4 does: the camera thread ends all the same.
+        Start();
+        cameraThread = Field<Thread>("newThread");
+        form.Close();
+        Assert.True(cameraThread.Join(5000));
+        Field<TUIO.TuioClient>("client").disconnect();
     }
 
     [Fact]
@@ -226,6 +238,12 @@ public class Form1Tests : IDisposable
         Touch((4, .41f, .51f), (5, .51f, .51f), (6, .61f, .51f));
         Until(() => Camera.Tilt < 29);
         Assert.InRange(Camera.Tilt, 14.99, 15.01);
+        // One of three lifts: the two left zoom from where they stand then, not from where they landed.
+        Touch((4, .31f, .51f), (5, .51f, .51f), (6, .61f, .51f));
+        Touch((4, .31f, .51f), (5, .51f, .51f));
+        Touch((4, .31f, .51f), (5, .61f, .51f));
+        Until(() => Camera.Range < 20000000);
+        Assert.InRange(Camera.Range, 13333000, 13334000);
     }
 
     [Fact]

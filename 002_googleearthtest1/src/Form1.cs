@@ -154,10 +154,22 @@ namespace google_earth_test1
         {                        
             lock (this.cursorSync)
             {              
-                // Lifting a finger only forgets it. Below two fingers timer3 leaves the camera
-                // alone.
+                // Lifting a finger forgets it, and the fingers left get new baselines and a new
+                // snapshot, as on touch-down. Below two fingers timer3 leaves the camera alone.
                 this.cursorList.Remove(c.getSessionID());
                 this.aliveObjectList.Remove(c.getSessionID());
+                if (this.aliveObjectList.Count >= 2)
+                {
+                    indexpath1 = this.cursorList[this.aliveObjectList[this.aliveObjectList.Count - 2]].getPath().Count - 1;
+                    indexpath2 = this.cursorList[this.aliveObjectList[this.aliveObjectList.Count - 1]].getPath().Count - 1;
+                    if (this.aliveObjectList.Count == 3)
+                    {
+                        indexpath3 = this.cursorList[this.aliveObjectList[this.aliveObjectList.Count - 3]].getPath().Count - 1;
+                        indexpath4 = indexpath1;
+                        indexpath5 = indexpath2;
+                    }
+                    resetCamera();
+                }
             }           
         }
 
@@ -239,8 +251,8 @@ namespace google_earth_test1
                 threadflag = false;
                 threadexit = true;
                 // Detach TUIO before closing so no more callbacks reach the closing form.
-                client.removeTuioListener(this);
-                client.disconnect();
+                client?.removeTuioListener(this);
+                client?.disconnect();
                 try
                 {
                     // Errors from the plugin while quitting are ignored so the form still closes.
@@ -480,7 +492,7 @@ namespace google_earth_test1
         {
             // Gives the plugin time to start before polling.
             System.Threading.Thread.Sleep(2000);            
-            // Runs until the exit button sets threadexit. It sends the camera only after timer1
+            // Runs until the form closes and sets threadexit. It sends the camera only after timer1
             // sets threadflag, and only when a tick has changed it.
             while (!threadexit)
             {
@@ -489,13 +501,13 @@ namespace google_earth_test1
                     if (cameraChangeflag)
                     {
                         DateTime begin=DateTime.Now;
-                        // Only this thread sends the camera to the plugin. Clearing the flag
-                        // afterwards means a change made during the call is dropped.
+                        // Only this thread sends the camera to the plugin. The flag is cleared
+                        // first, so a change made during the call is sent on the next pass.
+                        cameraChangeflag = false;
                         this.GE.ApplicationGE.SetCamera(camera, 4.99);
                         DateTime end=DateTime.Now;
                         Trace.Write(end - begin);
                         Trace.Write(" ");
-                        cameraChangeflag = false;
                     }                    
                     System.Threading.Thread.Sleep(10);
                 }
@@ -521,6 +533,7 @@ namespace google_earth_test1
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             threadflag = false;            
+            threadexit = true;
             Application.Exit();
         }
     }

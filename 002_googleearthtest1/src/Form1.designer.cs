@@ -13,6 +13,7 @@ namespace google_earth_test1
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            threadexit = true;
             if (disposing && (components != null))
             {
                 components.Dispose();
