@@ -533,7 +533,6 @@ namespace google_earth_test1
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
         {
             threadflag = false;            
-            threadexit = true;
             Application.Exit();
         }
     }
