@@ -23,18 +23,18 @@ namespace google_earth_test1
         public static extern IntPtr PostMessage(int hWnd, int msg, int wParam, int intlParam);
         [DllImport("user32.dll", EntryPoint = "SendMessageA")]
         public static extern int SendMessage(int hwnd, int wMsg, int wParam, int lParam);
-        private ArrayList buttonIfoList = new ArrayList();
+        private ArrayList buttonInfoList = new ArrayList();
         private ArrayList buttons = new ArrayList();
         /// <summary>
         /// 按钮的名字，定位置，语音名
         /// </summary>
-        private struct bts
+        private struct ButtonInfo
         {
             public string Name;
             public string Locality;
             public string Audio;
             public double Speed;
-            public bts(string name,string locality,string audio,double speed)
+            public ButtonInfo(string name,string locality,string audio,double speed)
             {
                 this.Name = name;
                 this.Locality = locality;
@@ -204,7 +204,7 @@ namespace google_earth_test1
             int count = int.Parse(((XmlElement)buttons).GetAttribute("count"));
             for (int i = 0; i < count&&i<10; i++)
             {
-                bts bt = new bts();
+                ButtonInfo bt = new ButtonInfo();
                 XmlNode xn = NodeList[i];
                 bt.Name = ((XmlElement)xn).GetAttribute("name");
                 bt.Locality = ((XmlElement)xn).GetAttribute("locality");
@@ -212,7 +212,7 @@ namespace google_earth_test1
                 // Speed stays 0 when the attribute is empty.
                 if (((XmlElement)xn).GetAttribute("speed") != "")
                     bt.Speed = double.Parse(((XmlElement)xn).GetAttribute("speed"));
-                buttonIfoList.Add(bt);
+                buttonInfoList.Add(bt);
                 Button button = new Button();
                 button.Size = new Size(50, 50);
                 this.Controls.Add(button);
@@ -287,14 +287,14 @@ namespace google_earth_test1
                     int i;
                     // The first place whose name matches wins, and only the first 10 entries are
                     // searched.
-                    for (i = 0; i < buttonIfoList.Count && i < 10; i++)
+                    for (i = 0; i < buttonInfoList.Count && i < 10; i++)
                     {
-                        if (((bts)buttonIfoList[i]).Name == ((Button)sender).Text)
+                        if (((ButtonInfo)buttonInfoList[i]).Name == ((Button)sender).Text)
                         {                            
                             // The place's speed is set on the plugin before the search flies to
                             // the locality.
-                            GE.setValue("speed", ((bts)buttonIfoList[i]).Speed);
-                            GE.ApplicationGE.SearchController.Search(((bts)buttonIfoList[i]).Locality);
+                            GE.setValue("speed", ((ButtonInfo)buttonInfoList[i]).Speed);
+                            GE.ApplicationGE.SearchController.Search(((ButtonInfo)buttonInfoList[i]).Locality);
                             return;
                         }
                     }
