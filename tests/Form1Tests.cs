@@ -192,14 +192,14 @@ public class Form1Tests : IDisposable
         Button("退出").PerformClick();
         Assert.True(form.IsDisposed);
         Start();
-        var cameraThread = Field<Thread>("newThread");
+        var cameraThread = Field<Thread>("cameraThread");
         Button("退出").PerformClick();
         Assert.True(form.IsDisposed);
         Assert.True(cameraThread.Join(5000));
         new UdpClient(3333).Close();
         // Closed another way, as Alt+F4 does: the camera thread ends all the same.
         Start();
-        cameraThread = Field<Thread>("newThread");
+        cameraThread = Field<Thread>("cameraThread");
         form.Close();
         Assert.True(cameraThread.Join(5000));
         Field<TUIO.TuioClient>("client").disconnect();

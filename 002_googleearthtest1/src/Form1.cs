@@ -83,8 +83,8 @@ namespace google_earth_test1
             IsMeasure = false;
 
             // The camera thread starts here but waits for timer1 before sending anything.
-            this.newThread = new Thread(new ThreadStart(this.DoWork));
-            this.newThread.Start();
+            this.cameraThread = new Thread(new ThreadStart(this.DoWork));
+            this.cameraThread.Start();
         }
 
         #region tuio响应
@@ -306,7 +306,7 @@ namespace google_earth_test1
         private bool IsMeasure;
         private double MaxRange = 0;
         private double MinRange = 0;
-        private Thread newThread;
+        private Thread cameraThread;
              
         #endregion
         #region Timer时间某些函数
