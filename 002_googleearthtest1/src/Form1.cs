@@ -358,7 +358,7 @@ namespace google_earth_test1
             {
                 return 0;
             }
-            double globeRadius = 6371004.0f;
+            double globeRadius = 6371004.0;
             return Math.Acos(Math.Sin(y1 * Math.PI / 180) * Math.Sin(y2 * Math.PI / 180) + Math.Cos(y1 * Math.PI / 180) * Math.Cos(y2 * Math.PI / 180) * Math.Cos((x2 - x1) * Math.PI / 180)) * globeRadius;
         }
         /// <summary>
@@ -382,7 +382,7 @@ namespace google_earth_test1
                     double dang = getAngleTrig(blob2.getX() - blob1.getX(), blob2.getY() - blob1.getY()) - getAngleTrig(blob2.getPath()[indexpath2].getX() - blob1.getPath()[indexpath1].getX(), blob2.getPath()[indexpath2].getY() - blob1.getPath()[indexpath1].getY());
                     // dzoom is the current finger spacing over the spacing at touch-down. Fingers
                     // spreading from 0.1 to 0.2 apart give dzoom 2, so the range is halved.
-                    double dzoom = Math.Sqrt(((blob2.getX() - blob1.getX()) * (blob2.getX() - blob1.getX()) + (blob2.getY() - blob1.getY()) * (blob2.getY() - blob1.getY()) ) / 1 / ((blob2.getPath()[indexpath2].getX() - blob1.getPath()[indexpath1].getX()) * (blob2.getPath()[indexpath2].getX() - blob1.getPath()[indexpath1].getX()) + (blob2.getPath()[indexpath2].getY() - blob1.getPath()[indexpath1].getY()) * (blob2.getPath()[indexpath2].getY() - blob1.getPath()[indexpath1].getY())));
+                    double dzoom = Math.Sqrt(((blob2.getX() - blob1.getX()) * (blob2.getX() - blob1.getX()) + (blob2.getY() - blob1.getY()) * (blob2.getY() - blob1.getY()) ) / ((blob2.getPath()[indexpath2].getX() - blob1.getPath()[indexpath1].getX()) * (blob2.getPath()[indexpath2].getX() - blob1.getPath()[indexpath1].getX()) + (blob2.getPath()[indexpath2].getY() - blob1.getPath()[indexpath1].getY()) * (blob2.getPath()[indexpath2].getY() - blob1.getPath()[indexpath1].getY())));
                     // Changes are applied to curCameraInfo, the snapshot taken at touch-down, so
                     // each tick sets an absolute view rather than adding to the last tick.
                     camera.Range = curCameraInfo.Range / dzoom;
