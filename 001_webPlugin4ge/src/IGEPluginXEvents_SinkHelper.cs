@@ -63,11 +63,11 @@ namespace webPlugin4ge
 		/// The key code is passed by reference so a handler can change it before control returns to
 		/// the viewer.
 		/// </summary>
-		public void OnKeyPress(ref short a)
+		public void OnKeyPress(ref short Key)
 		{
 			if (this.m_OnKeyPressDelegate != null)
 			{
-				this.m_OnKeyPressDelegate(ref a);
+				this.m_OnKeyPressDelegate(ref Key);
 			}
 		}
 
